@@ -196,9 +196,9 @@ internal sealed class _SmallBasicProgram
                 last_input = "Up";
             }
             else {
+                Microsoft.SmallBasic.Library.GraphicsWindow.BrushColor = "Cyan";
                 player_y += 10;
-                // Drawn before crash_detect, unlike the other branches, and with whatever brush
-                // colour was last set, which after the computer's move is yellow.
+                // Drawn before crash_detect, unlike the other branches.
                 Microsoft.SmallBasic.Library.GraphicsWindow.FillRectangle(player_x, player_y, 10, 10);
                 crash_detect();
                 Microsoft.SmallBasic.Library.Array.SetValue("Grid", player_x + ", " + player_y, "Wall");
@@ -214,6 +214,7 @@ internal sealed class _SmallBasicProgram
                 last_input = "Down";
             }
             else {
+                Microsoft.SmallBasic.Library.GraphicsWindow.BrushColor = "Cyan";
                 player_y -= 10;
                 crash_detect();
                 Microsoft.SmallBasic.Library.GraphicsWindow.FillRectangle(player_x, player_y, 10, 10);
@@ -230,6 +231,7 @@ internal sealed class _SmallBasicProgram
                 last_input = "Right";
             }
             else {
+                Microsoft.SmallBasic.Library.GraphicsWindow.BrushColor = "Cyan";
                 player_x -= 10;
                 crash_detect();
                 Microsoft.SmallBasic.Library.GraphicsWindow.FillRectangle(player_x, player_y, 10, 10);
@@ -246,6 +248,7 @@ internal sealed class _SmallBasicProgram
                 last_input = "Left";
             }
             else {
+                Microsoft.SmallBasic.Library.GraphicsWindow.BrushColor = "Cyan";
                 player_x += 10;
                 crash_detect();
                 Microsoft.SmallBasic.Library.GraphicsWindow.FillRectangle(player_x, player_y, 10, 10);

@@ -2,6 +2,7 @@
 // xdotool clicks and presses keys in the window as a user would.
 using System;
 using System.Diagnostics;
+using System.Drawing;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
@@ -69,10 +70,11 @@ public class GameTests
         _SmallBasicProgram.play();
         Assert.Equal("Wall", Grid("800, 365"));
 
-        // Refused: the trail keeps going up.
+        // Refused: the trail keeps going up, in the player's colour after the computer's yellow.
         Press("Down");
         _SmallBasicProgram.play();
         Assert.Equal("Wall", Grid("800, 355"));
+        Assert.True(Until(() => Pixel(Left + 805, Top + 360) == Color.Cyan.ToArgb()));
 
         // A key that is no arrow leaves the way as it was.
         Press("space");
@@ -108,6 +110,15 @@ public class GameTests
     {
         Xdotool("mousemove " + (Left + 50) + " " + (Top + 650) + " key " + key);
         Assert.True(Until(() => GraphicsWindow.LastKey.ToString().Equals(key, StringComparison.OrdinalIgnoreCase)));
+    }
+
+    private static int Pixel(int x, int y)
+    {
+        using (var shot = new Bitmap(1, 1))
+        using (Graphics graphics = Graphics.FromImage(shot)) {
+            graphics.CopyFromScreen(x, y, 0, 0, new Size(1, 1));
+            return shot.GetPixel(0, 0).ToArgb();
+        }
     }
 
     private static void Xdotool(string arguments)
