@@ -1,5 +1,6 @@
 // Stand-in for Small Basic's Controls: real buttons on the graphics window, above the shapes,
 // that report a click by name through ButtonClicked.
+using System.Drawing;
 using System.Windows.Forms;
 
 namespace Microsoft.SmallBasic.Library
@@ -18,8 +19,8 @@ namespace Microsoft.SmallBasic.Library
         {
             string name = "Button" + ++count;
             GraphicsWindow.Invoke(form => {
-                var button = new Button { Name = name, Text = caption.ToString(), AutoSize = true, BackColor = System.Drawing.SystemColors.Control };
-                button.Location = new System.Drawing.Point((int)left.Number, (int)top.Number);
+                var button = new Button { Name = name, Text = caption.ToString(), AutoSize = true, BackColor = SystemColors.Control };
+                button.Location = new Point((int)left.Number, (int)top.Number);
                 button.Click += (sender, e) => {
                     LastClickedButton = name;
                     ButtonClicked?.Invoke();
