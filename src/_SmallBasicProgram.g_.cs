@@ -285,8 +285,8 @@ internal sealed class _SmallBasicProgram
         else {
             right_free = "True";
         }
-        // The computer goes up when it can and otherwise right, without checking whether the right
-        // cell is free and without any crash test, so it can run over trails or off the grid.
+        // The computer goes up when it can and otherwise right; when the right cell is taken too,
+        // or off the grid, it crashes and the game ends.
         if (Primitive.ConvertToBoolean(up_free == "True")) {
             Microsoft.SmallBasic.Library.GraphicsWindow.BrushColor = "Yellow";
             computer_y -= 10;
@@ -294,6 +294,9 @@ internal sealed class _SmallBasicProgram
             Microsoft.SmallBasic.Library.Array.SetValue("Grid", computer_x + ", " + computer_y, "Wall");
         }
         else {
+            if (Primitive.ConvertToBoolean(right_free == "False")) {
+                game_over();
+            }
             Microsoft.SmallBasic.Library.GraphicsWindow.BrushColor = "Yellow";
             computer_x += 10;
             Microsoft.SmallBasic.Library.GraphicsWindow.FillRectangle(computer_x, computer_y, 10, 10);

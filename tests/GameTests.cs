@@ -74,7 +74,7 @@ public class GameTests
         Press("Down");
         _SmallBasicProgram.play();
         Assert.Equal("Wall", Grid("800, 355"));
-        Assert.True(Until(() => Pixel(Left + 805, Top + 360) == Color.Cyan.ToArgb()));
+        Assert.True(Until(() => Shows(Color.Cyan, Left + 805, Top + 360, 1, 1)));
 
         // A key that is no arrow leaves the way as it was.
         Press("space");
@@ -101,6 +101,34 @@ public class GameTests
         }
     }
 
+    [Fact]
+    public void TheComputerCrashesWhenUpAndRightAreTaken()
+    {
+        string exe = new Uri(typeof(_SmallBasicProgram).Assembly.CodeBase).LocalPath;
+        using (Process game = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\"") { UseShellExecute = false })) {
+            Assert.True(Until(() => {
+                Xdotool("mousemove " + StartGameX + " " + StartGameY + " click 1");
+                return Shows(Color.Cyan, Left + 785, Top + 380, 10, 1);
+            }));
+            // The player circles the arena's right side, well clear of the computer, which goes up
+            // to the top row and right along it into the edge.
+            Xdotool("mousemove " + (Left + 50) + " " + (Top + 650) + " key Up");
+            Assert.True(Until(() => Shows(Color.Cyan, Left + 600, Top + 130, 210, 1)));
+            Xdotool("key Right");
+            Assert.True(Until(() => Shows(Color.Cyan, Left + 925, Top + 85, 1, 50)));
+            Xdotool("key Down");
+            Assert.True(Until(() => Shows(Color.Cyan, Left + 900, Top + 630, 100, 1)));
+            Xdotool("key Left");
+            Assert.True(Until(() => Shows(Color.Yellow, Left + 950, Top + 50, 50, 1)));
+            bool ended = game.WaitForExit(2000);
+            if (!ended) {
+                game.Kill();
+            }
+            Assert.True(ended);
+            Assert.Equal(0, game.ExitCode);
+        }
+    }
+
     private static string Grid(string cell)
     {
         return Microsoft.SmallBasic.Library.Array.GetValue("Grid", cell).ToString();
@@ -112,12 +140,12 @@ public class GameTests
         Assert.True(Until(() => GraphicsWindow.LastKey.ToString().Equals(key, StringComparison.OrdinalIgnoreCase)));
     }
 
-    private static int Pixel(int x, int y)
+    private static bool Shows(Color color, int x, int y, int width, int height)
     {
-        using (var shot = new Bitmap(1, 1))
+        using (var shot = new Bitmap(width, height))
         using (Graphics graphics = Graphics.FromImage(shot)) {
-            graphics.CopyFromScreen(x, y, 0, 0, new Size(1, 1));
-            return shot.GetPixel(0, 0).ToArgb();
+            graphics.CopyFromScreen(x, y, 0, 0, new Size(width, height));
+            return Enumerable.Range(0, width * height).Any(i => shot.GetPixel(i % width, i / width).ToArgb() == color.ToArgb());
         }
     }
 
