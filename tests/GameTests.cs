@@ -85,8 +85,7 @@ public class GameTests
     [Fact]
     public void ACrashEndsTheGame()
     {
-        string exe = new Uri(typeof(_SmallBasicProgram).Assembly.CodeBase).LocalPath;
-        using (Process game = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\"") { UseShellExecute = false })) {
+        using (Process game = StartGame()) {
             // Start Game is clicked until the menu is up and takes it; then no key is pressed and
             // the player runs left into the computer's start cell.
             Stopwatch clock = Stopwatch.StartNew();
@@ -104,8 +103,7 @@ public class GameTests
     [Fact]
     public void TheComputerCrashesWhenUpAndRightAreTaken()
     {
-        string exe = new Uri(typeof(_SmallBasicProgram).Assembly.CodeBase).LocalPath;
-        using (Process game = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\"") { UseShellExecute = false })) {
+        using (Process game = StartGame()) {
             Assert.True(Until(() => {
                 Xdotool("mousemove " + StartGameX + " " + StartGameY + " click 1");
                 return Shows(Color.Cyan, Left + 785, Top + 380, 10, 1);
@@ -127,6 +125,12 @@ public class GameTests
             Assert.True(ended);
             Assert.Equal(0, game.ExitCode);
         }
+    }
+
+    private static Process StartGame()
+    {
+        string exe = new Uri(typeof(_SmallBasicProgram).Assembly.CodeBase).LocalPath;
+        return Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\"") { UseShellExecute = false });
     }
 
     private static string Grid(string cell)
