@@ -110,16 +110,12 @@ internal sealed class _SmallBasicProgram
         // by 745 the grid spans x 10..990 and y 45..735; any position outside it has no key and
         // counts as a crash.
         while (true) {
-            Primitive a = t;
-            Primitive b = gw_height - 10;
-            if (!Primitive.ConvertToBoolean((a <= b))) {
+            if (!Primitive.ConvertToBoolean(t <= gw_height - 10)) {
                 break;
             }
             i = 10;
             while (true) {
-                Primitive c = i;
-                Primitive d = gw_width - 10;
-                if (!Primitive.ConvertToBoolean((c <= d))) {
+                if (!Primitive.ConvertToBoolean(i <= gw_width - 10)) {
                     break;
                 }
                 Microsoft.SmallBasic.Library.GraphicsWindow.DrawRectangle(i, t, 10, 10);
