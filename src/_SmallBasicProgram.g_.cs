@@ -128,12 +128,12 @@ internal sealed class _SmallBasicProgram
             t += 10;
         }
         Microsoft.SmallBasic.Library.GraphicsWindow.BrushColor = "Cyan";
-        Microsoft.SmallBasic.Library.GraphicsWindow.FillRectangle(800, 375, 10, 10);
+        Microsoft.SmallBasic.Library.GraphicsWindow.FillRectangle(player_x, player_y, 10, 10);
         // The start cells are marked "Wall" so a trail turning back onto its origin crashes.
-        Microsoft.SmallBasic.Library.Array.SetValue("Grid", "800, 375", "Wall");
+        Microsoft.SmallBasic.Library.Array.SetValue("Grid", player_x + ", " + player_y, "Wall");
         Microsoft.SmallBasic.Library.GraphicsWindow.BrushColor = "Yellow";
-        Microsoft.SmallBasic.Library.GraphicsWindow.FillRectangle(200, 375, 10, 10);
-        Microsoft.SmallBasic.Library.Array.SetValue("Grid", "200, 375", "Wall");
+        Microsoft.SmallBasic.Library.GraphicsWindow.FillRectangle(computer_x, computer_y, 10, 10);
+        Microsoft.SmallBasic.Library.Array.SetValue("Grid", computer_x + ", " + computer_y, "Wall");
     } // init()
 
     /// <summary>
